@@ -1,0 +1,130 @@
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using UnityEngine.UI;
+
+/// <summary>
+/// Holds level and input state shared by all pieces. It is created through SingletonMono and
+/// survives scene loads.
+/// </summary>
+public class GameManager : SingletonMono<GameManager>
+{
+    enum feiji
+    {
+        feiji_01,
+    }
+
+    /*
+     * 玩法列表
+     */
+    public enum Wan
+    {
+        feiji,
+        xiaoMa,
+        caomei,
+        piano,
+        chengBao,
+        xiaoji,
+        love,
+        cow,
+        lu,
+        rabbit,
+        redCow,
+        blueCow,
+        wuGui,
+    }
+
+    public GameObject m_Player;
+
+    public int curLevel = (int) Wan.xiaoji;
+
+    /// <summary>
+    /// The number of pieces placed so far in the current level, which is also the number of the
+    /// piece that may be tapped next.
+    /// </summary>
+    public int Index;
+
+    public bool canRotate;
+
+    public bool isCanMoveCamera = true;
+
+    public GameObject chengbao27;
+
+    public Transform boxCamera;
+    public Transform instantiateBox;
+
+    public Camera mainCamera;
+
+    public bool isCanslide;
+
+    public bool iscanInstantiate;
+
+    public bool isCanShowMainCamera;
+
+    public bool isCanSetRay;
+
+    public bool isCanloseRotate;
+
+    public bool isGameOver;
+
+    public bool isCanUpdate;
+
+    public Material nullMaterial;
+
+    public override void Awake()
+    {
+        base.Awake();
+        // Keeps the manager and its child cameras alive when the bag animation switches from Menu
+        // to Main.
+        DontDestroyOnLoad(this);
+    }
+
+    void Start()
+    {
+        isCanMoveCamera = true;
+        // The child objects are looked up only when the game starts in the Menu scene. In any
+        // other starting scene both stay unset, and the show and hide methods below would throw.
+        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Menu")
+        {
+            boxCamera = transform.Find("TwoCamera");
+            instantiateBox = transform.Find("instantiateBox");
+        }
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+
+    public void showboxCamera()
+    {
+        boxCamera.gameObject.SetActive(true);
+    }
+
+    public void hideboxCamera()
+    {
+        boxCamera.gameObject.SetActive(false);
+    }
+
+    public void showInstantiatebox()
+    {
+        instantiateBox.gameObject.SetActive(true);
+    }
+
+    public void hideInstantiatebox()
+    {
+        instantiateBox.gameObject.SetActive(false);
+    }
+
+    public void gameComplate()
+    {
+        switch (curLevel)
+        {
+            case (int) GameManager.Wan.feiji:
+                if (Index == 9)
+                {
+                }
+
+                break;
+        }
+    }
+}
