@@ -122,9 +122,103 @@ public class GameManager : SingletonMono<GameManager>
             case (int) GameManager.Wan.feiji:
                 if (Index == 9)
                 {
+                    win();
+                }
+
+                break;
+            case (int) GameManager.Wan.xiaoMa:
+                if (Index == 10)
+                {
+                    win();
+                }
+
+                break;
+            case (int) GameManager.Wan.caomei:
+                if (Index == 9)
+                {
+                    win();
+                }
+
+                break;
+            case (int) GameManager.Wan.piano:
+                if (Index == 36)
+                {
+                    win();
+                }
+
+                break;
+            case (int) GameManager.Wan.chengBao:
+                if (Index == 26)
+                {
+                    win();
+                }
+
+                break;
+            case (int) GameManager.Wan.xiaoji:
+                if (Index == 10)
+                {
+                    win();
+                }
+
+                break;
+            case (int) GameManager.Wan.love:
+                if (Index == 13)
+                {
+                    win();
+                }
+
+                break;
+            case (int) GameManager.Wan.cow:
+                if (Index == 11)
+                {
+                    win();
+                }
+
+                break;
+            case (int) GameManager.Wan.lu:
+                if (Index == 13)
+                {
+                    win();
+                }
+
+                break;
+            case (int) GameManager.Wan.rabbit:
+                if (Index == 9)
+                {
+                    win();
+                }
+
+                break;
+            case (int) GameManager.Wan.redCow:
+                if (Index == 16)
+                {
+                    win();
+                }
+
+                break;
+            case (int) GameManager.Wan.blueCow:
+                if (Index == 17)
+                {
+                    win();
+                }
+
+                break;
+            case (int) GameManager.Wan.wuGui:
+                if (Index == 7)
+                {
+                    win();
                 }
 
                 break;
         }
+    }
+
+    /// <summary>
+    /// Ends the level and opens the win panel.
+    /// </summary>
+    void win()
+    {
+        isGameOver = true;
+        GameObject.Find("Canvas").transform.Find("gameWin").gameObject.SetActive(true);
     }
 }

@@ -541,6 +541,8 @@ public class block : MonoBehaviour
             ;
             yield return 0;
         }
+
+        GameManager.Instance.gameComplate();
     }
 
 

@@ -42,6 +42,7 @@ public class gameWin : MonoBehaviour
 		{
 			SingletonMono<GameManager>.Instance.curLevel++;
 			SingletonMono<GameManager>.Instance.isGameOver = false;
+			SingletonMono<GameManager>.Instance.Index = 0;
 			// Reloading "Main" with curLevel already incremented starts the next level.
 			SceneLoader.Instance.loadScene("Main");
 		} else{
