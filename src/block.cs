@@ -485,19 +485,20 @@ public class block : MonoBehaviour
     IEnumerator setRotate()
     {
         // These are raw quaternion components, not Euler angles. The final line rebuilds the exact
-        // starting rotation from them.
+        // starting rotation from them; the tweens turn from the Euler angles.
         x = this.transform.rotation.x;
         y = this.transform.rotation.y;
         z = this.transform.rotation.z;
         w = this.transform.rotation.w;
+        Vector3 euler = this.transform.localEulerAngles;
         Vector3 test = new Vector3(0, 90, 0);
         // The wobble is three one-second tweens, each awaited with a matching wait, so it lasts 3
         // seconds in total.
-        var tween = transform.DOLocalRotate(new Vector3(x + 10, y, z), 1f);
+        var tween = transform.DOLocalRotate(new Vector3(euler.x + 10, euler.y, euler.z), 1f);
         yield return new WaitForSeconds(1f);
-        tween = transform.DOLocalRotate(new Vector3(x - 90, y, z), 1f);
+        tween = transform.DOLocalRotate(new Vector3(euler.x - 90, euler.y, euler.z), 1f);
         yield return new WaitForSeconds(1f);
-        tween = transform.DOLocalRotate(new Vector3(x, y, z - 20), 1f);
+        tween = transform.DOLocalRotate(new Vector3(euler.x, euler.y, euler.z - 20), 1f);
         yield return new WaitForSeconds(1f);
         transform.rotation = new Quaternion(x, y, z, w);
         // Lets any piece wobble again only after the full 3-second sequence has finished.

@@ -276,6 +276,20 @@ namespace UnityEngine
             set => rotation = value;
         }
 
+        // The angles that Quaternion.Euler turns back into this rotation, each in [0, 360).
+        public Vector3 localEulerAngles
+        {
+            get
+            {
+                Quaternion q = rotation;
+                float degrees(float radians) => (radians * 180 / MathF.PI + 360) % 360;
+                return new Vector3(
+                    degrees(MathF.Asin(Math.Clamp(2 * (q.w * q.x - q.y * q.z), -1, 1))),
+                    degrees(MathF.Atan2(2 * (q.w * q.y + q.x * q.z), 1 - 2 * (q.x * q.x + q.y * q.y))),
+                    degrees(MathF.Atan2(2 * (q.w * q.z + q.x * q.y), 1 - 2 * (q.x * q.x + q.z * q.z))));
+            }
+        }
+
         public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
 
         public Transform parent { get; private set; }

@@ -82,15 +82,19 @@ public class GameTests
     {
         toMain();
         block[] all = pieces();
+        Quaternion turned = Quaternion.Euler(new Vector3(0, 45, 0));
+        all[2].transform.rotation = turned;
         tap(all[2]);
         Engine.Run(0.5f);
-        Assert.NotEqual(Quaternion.identity, all[2].transform.rotation);
+        Assert.NotEqual(turned, all[2].transform.rotation);
         tap(all[3]);
         Engine.Run(0.5f);
         Assert.Equal(Quaternion.identity, all[3].transform.rotation);
         Assert.Equal(1, lines().Count(line => line == "sound: downLose"));
+        // The wobble turns about the piece's own pose: it keeps its 45 degrees about y.
+        Assert.Equal(45f, all[2].transform.localEulerAngles.y, 1);
         Engine.Run(2.5f);
-        Assert.Equal(Quaternion.identity, all[2].transform.rotation);
+        Assert.Equal(turned, all[2].transform.rotation);
         tap(all[3]);
         Assert.Equal(2, lines().Count(line => line == "sound: downLose"));
         Assert.Equal(0, GameManager.Instance.Index);
