@@ -30,7 +30,7 @@ public class gameWin : MonoBehaviour
 	}
 
 	public void closeEvent() {
-		SingletonMono<SoundManager>.Instance.playEffect("Button");
+		SoundManager.Instance.playEffect("Button");
 		gameObject.SetActive(false);
 	}
 	public void nextLevelEvent()
@@ -38,26 +38,26 @@ public class gameWin : MonoBehaviour
 		AndroidTool.single.Ad2Func();
 		// The unlock flag for the level after the current one is stored under the key curLevel +
 		// 2, e.g. curLevel 3 checks key "5"; a stored 1 means already unlocked.
-		if (PlayerPrefs.GetInt(""+(SingletonMono<GameManager>.Instance.curLevel + 2))== 1)
+		if (PlayerPrefs.GetInt(""+(GameManager.Instance.curLevel + 2))== 1)
 		{
-			SingletonMono<GameManager>.Instance.curLevel++;
-			SingletonMono<GameManager>.Instance.isGameOver = false;
-			SingletonMono<GameManager>.Instance.Index = 0;
+			GameManager.Instance.curLevel++;
+			GameManager.Instance.isGameOver = false;
+			GameManager.Instance.Index = 0;
 			// Reloading "Main" with curLevel already incremented starts the next level.
 			SceneLoader.Instance.loadScene("Main");
 		} else{
-			SingletonMono<SoundManager>.Instance.playEffect("Button");
-			SingletonMono<GameManager>.Instance.isCanUpdate = true;
+			SoundManager.Instance.playEffect("Button");
+			GameManager.Instance.isCanUpdate = true;
 			// Unlocking writes that same key, so the next press on this button takes the load
 			// branch instead.
-			PlayerPrefs.SetInt(""+(SingletonMono<GameManager>.Instance.curLevel + 2),1);
-			Debug.Log("zzz关卡  "+(SingletonMono<GameManager>.Instance.curLevel + 2)+"  赋值成功=="+PlayerPrefs.GetInt(""+(SingletonMono<GameManager>.Instance.curLevel + 2)));
+			PlayerPrefs.SetInt(""+(GameManager.Instance.curLevel + 2),1);
+			Debug.Log("zzz关卡  "+(GameManager.Instance.curLevel + 2)+"  赋值成功=="+PlayerPrefs.GetInt(""+(GameManager.Instance.curLevel + 2)));
 		}
 	}
 
 	public void homeEvent() {
 		AndroidTool.single.Ad2Func();
-		SingletonMono<SoundManager>.Instance.playEffect("Button");  
+		SoundManager.Instance.playEffect("Button");  
 		SceneLoader.Instance.loadScene("Menu");
 	}
 
