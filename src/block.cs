@@ -464,7 +464,7 @@ public class block : MonoBehaviour
     {
         test = m_Target.transform.position;
         SoundManager.Instance.playEffect("down0");
-        // The scale is recorded here and applied in speedMove only on level 3.
+        // The scale is recorded here and applied in speedMove only on the piano level.
         scale = m_Target.transform.localScale;
         this.transform.rotation = m_Target.transform.rotation;
         x = m_Target.transform.rotation.x;
@@ -511,8 +511,7 @@ public class block : MonoBehaviour
         // Phase one aims one unit above the slot, so the piece drops in from above instead of
         // sliding sideways into it.
         target.y += 1;
-        // Level 3 is Wan.piano, by its position in the enum.
-        if (GameManager.Instance.curLevel == 3)
+        if (GameManager.Instance.curLevel == (int) GameManager.Wan.piano)
         {
             self.localScale = scale;
         }
