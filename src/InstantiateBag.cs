@@ -25,11 +25,8 @@ public class InstantiateBag : MonoBehaviour
         AndroidTool.single.Ad2Func();
         GameObject go = Instantiate<GameObject>(preBag);
 
-        float x = go.transform.position.x;
-        float y = go.transform.position.y;
-        float z = go.transform.position.z;
         // The new bag is nudged 0.15 units back along z from the prefab's own position.
-        go.transform.position = new Vector3(x, y, z - 0.15f);
+        go.transform.position -= new Vector3(0, 0, 0.15f);
         SoundManager.Instance.playEffect("drops");
         StartCoroutine(loadScene());
         Destroy(go, 3f);

@@ -174,11 +174,11 @@ public class block : MonoBehaviour
         {
             if (i < 10)
             {
-                gangqin[i - 1] = "gangqin_0" + i + "";
+                gangqin[i - 1] = "gangqin_0" + i;
             }
             else
             {
-                gangqin[i - 1] = "gangqin_" + i + "";
+                gangqin[i - 1] = "gangqin_" + i;
             }
         }
 
@@ -187,11 +187,11 @@ public class block : MonoBehaviour
             if (i < 10)
             {
                 // The chengBao level's tags use the "hongqi_" prefix, not "chengbao_".
-                chengbao[i - 1] = "hongqi_0" + i + "";
+                chengbao[i - 1] = "hongqi_0" + i;
             }
             else
             {
-                chengbao[i - 1] = "hongqi_" + i + "";
+                chengbao[i - 1] = "hongqi_" + i;
             }
         }
 
@@ -199,11 +199,11 @@ public class block : MonoBehaviour
         {
             if (i < 10)
             {
-                lu[i - 1] = "lu_0" + i + "";
+                lu[i - 1] = "lu_0" + i;
             }
             else
             {
-                lu[i - 1] = "lu_" + i + "";
+                lu[i - 1] = "lu_" + i;
             }
         }
 
@@ -211,11 +211,11 @@ public class block : MonoBehaviour
         {
             if (i < 10)
             {
-                redCow[i - 1] = "redCow_0" + i + "";
+                redCow[i - 1] = "redCow_0" + i;
             }
             else
             {
-                redCow[i - 1] = "redCow_" + i + "";
+                redCow[i - 1] = "redCow_" + i;
             }
         }
 
@@ -223,11 +223,11 @@ public class block : MonoBehaviour
         {
             if (i < 10)
             {
-                blueCow[i - 1] = "blueCow_0" + i + "";
+                blueCow[i - 1] = "blueCow_0" + i;
             }
             else
             {
-                blueCow[i - 1] = "blueCow_" + i + "";
+                blueCow[i - 1] = "blueCow_" + i;
             }
         }
     }
@@ -491,7 +491,6 @@ public class block : MonoBehaviour
         z = this.transform.rotation.z;
         w = this.transform.rotation.w;
         Vector3 euler = this.transform.localEulerAngles;
-        Vector3 test = new Vector3(0, 90, 0);
         // The wobble is three one-second tweens, each awaited with a matching wait, so it lasts 3
         // seconds in total.
         var tween = transform.DOLocalRotate(new Vector3(euler.x + 10, euler.y, euler.z), 1f);
@@ -538,7 +537,6 @@ public class block : MonoBehaviour
         {
             print("zzz==" + target.y);
             self.position = Vector3.MoveTowards(self.position, target, 5f * Time.deltaTime);
-            ;
             yield return 0;
         }
 
