@@ -20,7 +20,7 @@ public class block : MonoBehaviour
 
     private int index;
 
-    Vector3 test;
+    Vector3 targetPosition;
 
     Vector3 scale;
 
@@ -36,7 +36,7 @@ public class block : MonoBehaviour
     /// Set once the piece reaches the hover point above its target. It ends the first phase of
     /// speedMove and starts the descent.
     /// </summary>
-    bool isCan;
+    bool isDropping;
 
     /*
      * 获取相应的 feiji Tag
@@ -260,7 +260,7 @@ public class block : MonoBehaviour
                     if (hit.collider.CompareTag(feijiTag[number]) &&
                         number == GameManager.Instance.Index)
                     {
-                        LevelTest();
+                        placePiece();
                     }
                     else if (hit.collider.name == this.name && GameManager.Instance.isCanloseRotate)
                     {
@@ -275,7 +275,7 @@ public class block : MonoBehaviour
                     if (hit.collider.CompareTag(xiaolu[number]) &&
                         number == GameManager.Instance.Index)
                     {
-                        LevelTest();
+                        placePiece();
                     }
                     else if (hit.collider.name == this.name && GameManager.Instance.isCanloseRotate)
                     {
@@ -290,7 +290,7 @@ public class block : MonoBehaviour
                     if (hit.collider.CompareTag(caomei[number]) &&
                         number == GameManager.Instance.Index)
                     {
-                        LevelTest();
+                        placePiece();
                     }
                     else if (hit.collider.name == this.name && GameManager.Instance.isCanloseRotate)
                     {
@@ -305,7 +305,7 @@ public class block : MonoBehaviour
                     if (hit.collider.CompareTag(gangqin[number]) &&
                         number == GameManager.Instance.Index)
                     {
-                        LevelTest();
+                        placePiece();
                     }
                     else if (hit.collider.name == this.name && GameManager.Instance.isCanloseRotate)
                     {
@@ -320,7 +320,7 @@ public class block : MonoBehaviour
                     if (hit.collider.CompareTag(chengbao[number]) &&
                         number == GameManager.Instance.Index)
                     {
-                        LevelTest();
+                        placePiece();
                     }
                     else if (hit.collider.name == this.name && GameManager.Instance.isCanloseRotate)
                     {
@@ -335,7 +335,7 @@ public class block : MonoBehaviour
                     if (hit.collider.CompareTag(xiaoji[number]) &&
                         number == GameManager.Instance.Index)
                     {
-                        LevelTest();
+                        placePiece();
                     }
                     else if (hit.collider.name == this.name && GameManager.Instance.isCanloseRotate)
                     {
@@ -350,7 +350,7 @@ public class block : MonoBehaviour
                     if (hit.collider.CompareTag(love[number]) &&
                         number == GameManager.Instance.Index)
                     {
-                        LevelTest();
+                        placePiece();
                     }
                     else if (hit.collider.name == this.name && GameManager.Instance.isCanloseRotate)
                     {
@@ -365,7 +365,7 @@ public class block : MonoBehaviour
                     if (hit.collider.CompareTag(cow[number]) &&
                         number == GameManager.Instance.Index)
                     {
-                        LevelTest();
+                        placePiece();
                     }
                     else if (hit.collider.name == this.name && GameManager.Instance.isCanloseRotate)
                     {
@@ -380,7 +380,7 @@ public class block : MonoBehaviour
                     if (hit.collider.CompareTag(lu[number]) &&
                         number == GameManager.Instance.Index)
                     {
-                        LevelTest();
+                        placePiece();
                     }
                     else if (hit.collider.name == this.name && GameManager.Instance.isCanloseRotate)
                     {
@@ -395,7 +395,7 @@ public class block : MonoBehaviour
                     if (hit.collider.CompareTag(rabbit[number]) &&
                         number == GameManager.Instance.Index)
                     {
-                        LevelTest();
+                        placePiece();
                     }
                     else if (hit.collider.name == this.name && GameManager.Instance.isCanloseRotate)
                     {
@@ -410,7 +410,7 @@ public class block : MonoBehaviour
                     if (hit.collider.CompareTag(redCow[number]) &&
                         number == GameManager.Instance.Index)
                     {
-                        LevelTest();
+                        placePiece();
                     }
                     else if (hit.collider.name == this.name && GameManager.Instance.isCanloseRotate)
                     {
@@ -425,7 +425,7 @@ public class block : MonoBehaviour
                     if (hit.collider.CompareTag(blueCow[number]) &&
                         number == GameManager.Instance.Index)
                     {
-                        LevelTest();
+                        placePiece();
                     }
                     else if (hit.collider.name == this.name && GameManager.Instance.isCanloseRotate)
                     {
@@ -440,7 +440,7 @@ public class block : MonoBehaviour
                     if (hit.collider.CompareTag(wuGui[number]) &&
                         number == GameManager.Instance.Index)
                     {
-                        LevelTest();
+                        placePiece();
                     }
                     else if (hit.collider.name == this.name && GameManager.Instance.isCanloseRotate)
                     {
@@ -457,12 +457,12 @@ public class block : MonoBehaviour
 
     /// <summary>
     /// The piece takes the target's rotation at once, then flies over. Index is advanced in
-    /// tipsScrite before the move starts, so the next piece can be tapped while this one is still
+    /// showNextTip before the move starts, so the next piece can be tapped while this one is still
     /// in flight.
     /// </summary>
-    public void LevelTest()
+    public void placePiece()
     {
-        test = m_Target.transform.position;
+        targetPosition = m_Target.transform.position;
         SoundManager.Instance.playEffect("down0");
         // The scale is recorded here and applied in speedMove only on the piano level.
         scale = m_Target.transform.localScale;
@@ -472,10 +472,10 @@ public class block : MonoBehaviour
         z = m_Target.transform.rotation.z;
         w = m_Target.transform.rotation.w;
 
-        StartCoroutine(tipsScrite());
+        StartCoroutine(showNextTip());
         // The piece travels at 4 units per second to a point one unit above the target, then
         // drops.
-        StartCoroutine(speedMove(this.transform, test, 4.0f));
+        StartCoroutine(speedMove(this.transform, targetPosition, 4.0f));
     }
 
 
@@ -517,7 +517,7 @@ public class block : MonoBehaviour
 
         // Exact vector equality can end this loop because MoveTowards returns the target itself
         // once it lies within one step.
-        while (self.position != target && !isCan)
+        while (self.position != target && !isDropping)
         {
             self.position = Vector3.MoveTowards(self.position, target, speed * Time.deltaTime);
 
@@ -528,12 +528,12 @@ public class block : MonoBehaviour
         // second. The "down" sound plays when the drop starts.
         if (self.position == target)
         {
-            isCan = true;
+            isDropping = true;
             target.y -= 1;
             SoundManager.Instance.playEffect("down");
         }
 
-        while (self.position != target && isCan)
+        while (self.position != target && isDropping)
         {
             print("zzz==" + target.y);
             self.position = Vector3.MoveTowards(self.position, target, 5f * Time.deltaTime);
@@ -544,7 +544,7 @@ public class block : MonoBehaviour
     }
 
 
-    public IEnumerator tipsScrite()
+    public IEnumerator showNextTip()
     {
         // The counter is advanced first, so the hint below shows the picture for the next piece,
         // not the one just placed.
